@@ -1,0 +1,40 @@
+using UnityEngine.UI;
+using UnityEngine;
+
+public class QuestMenuController : MonoBehaviour
+{
+	public GameObject settingsCanvas;
+	public GameObject questMenuCanvas;
+
+	public void Start()
+	{
+		// Removed in OnDestroy so the static event stops calling into a destroyed menu.
+		SettingsController.SettingsCloseClicked += HideSettings;
+		// Pops itself before navigating, so the handler no longer holds this action once the main
+		// menu loads.
+		WellelinHandler.Instance.SetBackAction( delegate {
+			WellelinHandler.Instance.PopBackAction();
+
+			GameManager.Instance.NavigateToMainMenu();
+		} );
+	}
+
+	public void OnDestroy()
+	{
+		WellelinHandler.Instance.PopBackAction();
+		SettingsController.SettingsCloseClicked -= HideSettings;
+		return;
+	}
+
+	public void ShowSettings()
+	{
+		settingsCanvas.SetActive( true );
+		questMenuCanvas.SetActive( false );
+	}
+
+	public void HideSettings()
+	{
+		settingsCanvas.SetActive( false );
+		questMenuCanvas.SetActive( true );
+	}
+}
