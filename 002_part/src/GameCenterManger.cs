@@ -16,6 +16,7 @@ public class GameCenterManger
 
 	public delegate void AuthenticateUserDelegate(bool authenticated);
 	public static event AuthenticateUserDelegate onAuthenticateUser;
+	private Action<bool> onAuthenticated;
 
 	public enum Achievement {
 		Survivor10Points,
@@ -52,11 +53,13 @@ public class GameCenterManger
 			if(obj.Contains("Canceled")) {
 				RememberNotToSignIn();
 			}
+			AuthenticationFinished(false);
 		};
 
 		GPGManager.authenticationSucceededEvent += ( obj ) => {
 			UnityEngine.Debug.Log( "[GameCenterManager] - auth succeeded(" + obj + ")" );
 			CancelRememberNotToSignIn();
+			AuthenticationFinished(true);
 		};
 		
 		GPGManager.userSignedOutEvent += () =>
@@ -70,7 +73,19 @@ public class GameCenterManger
 	public void AuthenticateUser(Action<bool> func){
 		Debug.Log("[GameCenterManager] authenticateUser");
 
+		onAuthenticated = func;
 		PlayGameServices.authenticate();
+	}
+
+	private void AuthenticationFinished(bool authenticated) {
+		Action<bool> func = onAuthenticated;
+		onAuthenticated = null;
+		if(func != null) {
+			func(authenticated);
+		}
+		if(onAuthenticateUser != null) {
+			onAuthenticateUser(authenticated);
+		}
 	}
 
 	public bool IsUserAuthenticated() {

@@ -20,7 +20,7 @@ public class NiceAlert : MonoBehaviour {
 		Debug.Log("DONT DESTROY ON LOAD");
 	}
 
-	public void Show(string title, string text, System.Action onAlertDismissed){
+	public void Show(string title, string text, System.Action onAlertDismissed = null){
 		onDismissed = onAlertDismissed;
 		textTitle.text = title;
 		subText.text = text;

@@ -43,6 +43,8 @@ public class QuestDifficultySlider : MonoBehaviour
 
 	public static float InverseLerpValue(float inputValue)
 	{
-		return 0.5f;
+		// Inverse of LerpValue: the smoothstep t with 3t^2 - 2t^3 = difficulty / 10, doubled onto 0..2.
+		float t = 0.5f - Mathf.Sin( Mathf.Asin( 1f - 2f * Mathf.Clamp01( inputValue / 10f ) ) / 3f );
+		return t * 2f;
 	}
 }

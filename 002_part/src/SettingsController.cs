@@ -174,6 +174,9 @@ public class SettingsController : MonoBehaviour {
 	
 	public void OnShootButtonClicked() {
 		GameManager.Instance.ShootButtonRemoved = !GameManager.Instance.ShootButtonRemoved;
+		if(SettingsShootButtonRemovedClicked != null) {
+			SettingsShootButtonRemovedClicked();
+		}
 
 		Dictionary<string, string> parameters = new Dictionary<string, string>();
 		parameters.Add("shoot button removed", GameManager.Instance.ShootButtonRemoved.ToString());
