@@ -281,6 +281,7 @@ namespace Host
 			f.settingsButton = Button("settingsButton", c, "Settings", ui.ShowSettings).gameObject;
 			var video = Button("videoButton", c, "Continue", ui.VideoButtonPressed);
 			f.videoButton = video.gameObject;
+			video.gameObject.SetActive(false);
 			f.showVideoButtonVideoIcon = Make("showVideoButtonVideoIcon", video.transform).AddComponent<Image>();
 			f.questLevelRetryButton = Button("questLevelRetryButton", c, "Retry", ui.Replay).gameObject;
 			f.levelEndText = Label("levelEndText", c, "");
