@@ -18,7 +18,7 @@ namespace Tests
 		readonly TextWriter console = Console.Out;
 		StringWriter output = new StringWriter();
 
-		/// <summary>A fresh install: no progress, no purchases, no sign-in.</summary>
+		/// <summary>A fresh install: no progress, no purchases, no sign-in. A null scene starts nothing.</summary>
 		public Play(string scene = "GameMenu", bool tutorialSeen = true)
 		{
 			Environment.SetEnvironmentVariable("PLAYERPREFS", prefs);
@@ -26,7 +26,7 @@ namespace Tests
 			PlayerPrefs.DeleteAll();
 			if (tutorialSeen) PlayerPrefs.SetInt("HasDisplayedTutorial", 1);
 			Console.SetOut(output);
-			Assert.True(Player.Start(scene));
+			if (scene != null) Assert.True(Player.Start(scene));
 		}
 
 		/// <summary>Closes the app and starts it again: progress in PlayerPrefs, purchases and sign-in stay.</summary>
