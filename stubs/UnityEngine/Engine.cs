@@ -68,7 +68,6 @@ namespace UnityEngine
 			return root;
 		}
 
-		public static IEnumerable<GameObject> SceneObjects { get { return objects.Where(o => !o.destroyed).ToList(); } }
 		public static IEnumerable<T> Live<T>() where T : Component
 		{
 			return components.OfType<T>().Where(c => !c.destroyed && c.gameObject.activeInHierarchy).ToList();

@@ -11,7 +11,6 @@ namespace UnityEngine
 		public static Vector2 zero { get { return new Vector2(0, 0); } }
 		public static Vector2 up { get { return new Vector2(0, 1); } }
 		public float sqrMagnitude { get { return x * x + y * y; } }
-		public float magnitude { get { return (float)Math.Sqrt(sqrMagnitude); } }
 		public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
 		public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
 		public static Vector2 operator -(Vector2 a) { return new Vector2(-a.x, -a.y); }
@@ -49,7 +48,6 @@ namespace UnityEngine
 	public struct Quaternion
 	{
 		public float z;
-		public static Quaternion identity { get { return new Quaternion(); } }
 		public static Quaternion Euler(float x, float y, float z) { return new Quaternion { z = z }; }
 		public Vector3 eulerAngles { get { return new Vector3(0, 0, z); } }
 	}

@@ -141,7 +141,6 @@ namespace UnityEngine
 	{
 		internal bool isEnabled = true;
 		public bool enabled { get { return isEnabled; } set { Engine.SetEnabled(this, value); } }
-		public bool isActiveAndEnabled { get { return isEnabled && gameObject.activeInHierarchy; } }
 	}
 
 	public class Coroutine { }
@@ -163,7 +162,6 @@ namespace UnityEngine
 		public Vector3 localScale = Vector3.one;
 
 		public Transform parent { get { return parentTransform; } set { SetParent(value, true); } }
-		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
 
 		internal float WorldAngle { get { return localAngle + (parentTransform == null ? 0 : parentTransform.WorldAngle); } }

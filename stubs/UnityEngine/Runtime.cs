@@ -21,7 +21,7 @@ namespace UnityEngine
 		public static void LogError(object message) { Console.WriteLine("[error] " + message); }
 	}
 
-	public enum KeyCode { None, Escape }
+	public enum KeyCode { Escape }
 
 	public static class Input
 	{
