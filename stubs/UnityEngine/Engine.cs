@@ -147,7 +147,8 @@ namespace UnityEngine
 		public static void LogException(Exception e)
 		{
 			Exceptions++;
-			Console.WriteLine("[exception] " + e.GetType().Name + ": " + e.Message + Environment.NewLine + e.StackTrace);
+			var stack = (e.StackTrace ?? "").Split('\n').TakeWhile(l => !l.Contains("System.Reflection") && !l.Contains("InvokeStub_"));
+			Console.WriteLine("[exception] " + e.GetType().Name + ": " + e.Message + Environment.NewLine + string.Join("\n", stack).TrimEnd());
 		}
 
 		// ---- objects ----
