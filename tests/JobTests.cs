@@ -90,6 +90,7 @@ namespace Tests
 				p.Do("tap Delete Progress");
 				Assert.Equal(0, PlayerPrefs.GetInt("HasDisplayedTutorial"));
 				Assert.Contains("button QuestButtonClickHandler", p.Do("tap Close", "show"));
+				Assert.Contains("scene QuestMenu", p.Do("tap Quest", "key escape", "tap Quest", "show"));
 			}
 		}
 
@@ -163,7 +164,7 @@ namespace Tests
 			{
 				LevelsBeaten(level - 1);
 				p.Restart();
-				p.Do("tap Quest", "tap " + level);
+				p.Do("tap Quest", "wait 1", "tap " + level);
 				while (Engine.Live<ClockController>().Count() > 1) p.Hit();
 				Assert.Contains(shown, p.Show());
 				if (level == 10) Assert.Equal(1, PlayerPrefs.GetInt("HasUnlockedSurvival"));
@@ -177,8 +178,10 @@ namespace Tests
 		{
 			using (var p = new Play())
 			{
+				int rewarded = 0;
 				LevelsBeaten(6);
 				p.Restart();
+				AdManager.OnRewardedAdFinished += () => rewarded++;
 				p.Do("tap Quest", "tap 7");
 				string failed = p.Miss() + p.Show();
 				Assert.Contains("button replayButton [Replay] on", failed);
@@ -197,6 +200,15 @@ namespace Tests
 				Assert.Contains("holds the bullet", p.Show());
 				Assert.True(float.Parse(p.Find<UnityEngine.UI.Text>("questLevelTimeText").text) >= float.Parse(time.Split(' ').Last()) - 0.1f);
 				Assert.Contains("Level 7 Complete", p.Hit() + p.Show());
+				Assert.Equal(1, rewarded);
+
+				p.Do("tap menuButton", "tap 7 *");
+				p.Hit();
+				p.Hit();
+				p.Miss();
+				Heyzap.HZIncentivizedAd.SkipNext = true;
+				Assert.Contains("text questLevelContinueCountdownText: 3", p.Do("tap videoButton", "show"));
+				Assert.Equal(1, rewarded);
 			}
 		}
 
@@ -256,7 +268,7 @@ namespace Tests
 				Assert.Contains("scene GameMenu", p.Do("key escape", "show"));
 				Assert.Contains("text subText: Exit Clocks?", p.Do("key escape", "show"));
 				Assert.DoesNotContain("Exit Clocks?", p.Do("key escape", "show"));
-				p.Do("key escape", "tap Yes");
+				Assert.DoesNotContain("Exit Clocks?", p.Do("key escape", "tap Yes", "show"));
 				Assert.True(Engine.QuitRequested);
 			}
 		}

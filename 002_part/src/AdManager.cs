@@ -169,18 +169,25 @@ public class AdManager
                 Debug.Log("[AdManager.AdDisplayListener] show");
             }
 
-            // user finished watching the ad
-            if (adState.Equals("hide") || adState.Equals("incentivized_result_complete"))
+            // user closed the ad, watched or not
+            if (adState.Equals("hide"))
             {
                
                 Debug.Log("[AdManager.AdDisplayListener] hide");
                 showingAd = false;
                 Screen.sleepTimeout = SleepTimeout.SystemSetting;
+            }
 
-                if (OnRewardedAdFinished != null)
-                {
-                    OnRewardedAdFinished();
-                }
+            // user finished watching the ad: the only state that earns the reward
+            if (adState.Equals("incentivized_result_complete") && OnRewardedAdFinished != null)
+            {
+                OnRewardedAdFinished();
+            }
+
+            // user closed the ad before its end: told as a failed video
+            if (adState.Equals("incentivized_result_incomplete") && OnRewardedAdFailed != null)
+            {
+                OnRewardedAdFailed();
             }
 
             if (adState.Equals("click"))

@@ -335,7 +335,7 @@ public abstract class BaseLevelController : MonoBehaviour, ILevel {
 
     private void GiveBulletToRandomClock() {
 
-        int index = Random.Range(0, levelBuilder.Clocks.Count - 1);
+        int index = Random.Range(0, levelBuilder.Clocks.Count);
         GameObject clockGO = levelBuilder.Clocks[index];
         ClockController clockController = clockGO.GetComponent < ClockController > ();
         clockController.TakeBullet(CreateBullet());

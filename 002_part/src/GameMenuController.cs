@@ -65,8 +65,8 @@ public class GameMenuController : MonoBehaviour {
 		StoreEvents.OnItemPurchaseStarted += OnItemPurchasedStartedHandler;
 		StoreEvents.OnMarketPurchaseCancelled += OnMarketPurchaseCancelledHandler;
 
-		// async is only created here, so ActivateScene works only once the tutorial has been
-		// shown.
+		// Preloaded only once the tutorial has been shown. Otherwise ActivateScene starts the load
+		// itself.
 		if(GameManager.Instance.HasDisplayedTutorial()) {
 			StartLoading();
 		}
@@ -187,6 +187,9 @@ public class GameMenuController : MonoBehaviour {
 	}
 
 	public void ActivateScene() {
+		if(async == null) {
+			StartLoading();
+		}
 		async.allowSceneActivation = true;
 	}
 

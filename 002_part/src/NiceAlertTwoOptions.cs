@@ -41,10 +41,11 @@ public class NiceAlertTwoOptions : MonoBehaviour {
 
 	public void ButtonOnePressed(){
 		Debug.Log("[NiceAlertTwoOptions] ButtonOnePressed");
+		myCanvas.gameObject.SetActive(false);
 		if(buttonOneAction != null){
 			buttonOneAction();
 			buttonOneAction = null;
-			buttonOneAction = null;
+			buttonTwoAction = null;
 		}
 		WellelinHandler.Instance.PopBackAction();
 	}

@@ -76,7 +76,7 @@ public class QuestLevelSelectGrid : MonoBehaviour
 
     private void ActivateDeactivateIfExists(int index, bool activate)
     {
-        if ( index > 0 && index < pages.Length )
+        if ( index >= 0 && index < pages.Length )
         {
             if ( activate ) { pages[index].Activate(); } else { pages[index].Deactivate(); }
         }
@@ -150,7 +150,7 @@ public class QuestLevelSelectGrid : MonoBehaviour
 
         numStarsText.text = QuestLevelManager.Instance.StarsEarned.ToString();
 
-        firstActivateNeighboursCall = false;
+        firstActivateNeighboursCall = true;
         scrollPaginator.CurrentPageDidChangeEvent += ActivateNeighbours;
         // Pages must exist by now, since their count is passed on here.
         scrollPaginator.Setup(pages.Length, canvasRectTransform.sizeDelta.x);

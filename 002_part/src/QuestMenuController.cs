@@ -5,15 +5,17 @@ public class QuestMenuController : MonoBehaviour
 {
 	public GameObject settingsCanvas;
 	public GameObject questMenuCanvas;
+	private bool backActionPopped;
 
 	public void Start()
 	{
 		// Removed in OnDestroy so the static event stops calling into a destroyed menu.
 		SettingsController.SettingsCloseClicked += HideSettings;
 		// Pops itself before navigating, so the handler no longer holds this action once the main
-		// menu loads.
+		// menu loads, and OnDestroy does not pop it a second time.
 		WellelinHandler.Instance.SetBackAction( delegate {
 			WellelinHandler.Instance.PopBackAction();
+			backActionPopped = true;
 
 			GameManager.Instance.NavigateToMainMenu();
 		} );
@@ -21,7 +23,9 @@ public class QuestMenuController : MonoBehaviour
 
 	public void OnDestroy()
 	{
-		WellelinHandler.Instance.PopBackAction();
+		if (!backActionPopped) {
+			WellelinHandler.Instance.PopBackAction();
+		}
 		SettingsController.SettingsCloseClicked -= HideSettings;
 		return;
 	}

@@ -29,9 +29,10 @@ public class SurvivalLevelController : BaseLevelController {
 		levelComponentFactory.survivalHighScoreLayoutGroup.SetActive(true);
 
 		levelComponentFactory.levelTypeLabel.gameObject.SetActive(false);
+	}
 
-		// Static events, added in Awake and removed in OnDisable. Re-enabling does not add them
-		// again.
+	// Static events, added in OnEnable and removed in OnDisable, so re-enabling adds them again.
+	void OnEnable() {
 		BaseLevelController.onClockHit += handleClockHit;
 		BaseLevelController.onClockFire += handleClockFire;
 	}

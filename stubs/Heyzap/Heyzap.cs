@@ -20,6 +20,9 @@ namespace Heyzap
         static AdDisplayListener listener;
         static bool available;
 
+        /// <summary>Set by a test's own call: the next video shown is closed before its end.</summary>
+        public static bool SkipNext;
+
         public static void SetDisplayListener(AdDisplayListener displayListener)
         {
             listener = displayListener;
@@ -46,6 +49,8 @@ namespace Heyzap
             Console.WriteLine("[heyzap] rewarded video shows");
             available = false;
             Tell("show");
+            Tell(SkipNext ? "incentivized_result_incomplete" : "incentivized_result_complete");
+            SkipNext = false;
             Tell("hide");
         }
 
