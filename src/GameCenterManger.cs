@@ -42,22 +42,22 @@ public class GameCenterManger
 	}
 
 	private GameCenterManger(){
-		GPGManager.reloadDataForKeySucceededEvent += ( obj ) => {
-			Debug.Log( "[GameCenterManager] - reloadDataForKeySucceededEvent(" + obj + ")" );
+		GPGManager.reloadDataForKeySucceededEvent += ( key ) => {
+			Debug.Log( "[GameCenterManager] - reloadDataForKeySucceededEvent(" + key + ")" );
 		};
 
-		GPGManager.authenticationFailedEvent += ( obj ) => {
-			Debug.Log( "[GameCenterManager] - auth failed(" + obj + ")" );
+		GPGManager.authenticationFailedEvent += ( error ) => {
+			Debug.Log( "[GameCenterManager] - auth failed(" + error + ")" );
 			// Only a failure whose message contains "Canceled" stores the opt-out. Other failures
 			// leave it unchanged.
-			if(obj.Contains("Canceled")) {
+			if(error.Contains("Canceled")) {
 				RememberNotToSignIn();
 			}
 			AuthenticationFinished(false);
 		};
 
-		GPGManager.authenticationSucceededEvent += ( obj ) => {
-			UnityEngine.Debug.Log( "[GameCenterManager] - auth succeeded(" + obj + ")" );
+		GPGManager.authenticationSucceededEvent += ( playerId ) => {
+			UnityEngine.Debug.Log( "[GameCenterManager] - auth succeeded(" + playerId + ")" );
 			CancelRememberNotToSignIn();
 			AuthenticationFinished(true);
 		};

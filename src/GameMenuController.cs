@@ -212,7 +212,7 @@ public class GameMenuController : MonoBehaviour {
 	}
 
 	public void Authenticate() {
-		 GameCenterManger.Instance.AuthenticateUser((bool obj) => {});
+		 GameCenterManger.Instance.AuthenticateUser((bool authenticated) => {});
 	}
 
 	public void AchievementsClicked() {

@@ -63,7 +63,7 @@ public class QuestLevelPageContainer : MonoBehaviour
 		return forThisPage != 0 && QuestLevelManager.Instance.PackIsAvailable (forThisPage) && HasSeenUnlockingAnimation(forThisPage) == false;
 	}
 
-	public void HeresLookinAtYouKid()
+	public void PlayLockBreakIfNeeded()
 	{
 		// Clears the flag before starting, so repeated calls play the break only once.
 		if (QuestLevelManager.Instance.PackIsAvailable (this.pageIndex) && needsToSeeLockBreak) 

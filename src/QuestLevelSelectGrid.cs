@@ -90,7 +90,7 @@ public class QuestLevelSelectGrid : MonoBehaviour
 
         Debug.Log("activate neighbours: " + pageIndex);
         if ( pageIndex < 0 || pageIndex >= pages.Length ) { return; }
-        pages[pageIndex].HeresLookinAtYouKid();
+        pages[pageIndex].PlayLockBreakIfNeeded();
 
         if (firstActivateNeighboursCall)
         {
@@ -246,15 +246,15 @@ public class QuestLevelSelectGrid : MonoBehaviour
             Button levelClone = (Button)Instantiate(levelSelectButton);
             // Integer division picks the page: levels 0-19 go to page 0 and 20-39 to page 1.
             pages[Mathf.FloorToInt(i/20)].PutObjectIntoYourPage(levelClone.transform as RectTransform);
-            QuestLevelSelectButton l = levelClone.GetComponent<QuestLevelSelectButton>();
+            QuestLevelSelectButton levelButton = levelClone.GetComponent<QuestLevelSelectButton>();
             if (QuestLevelManager.Instance.HasStarForLevel(levelIndex))
             {
-                l.DisplayStar();
+                levelButton.DisplayStar();
                 numberOfStars++;
             }
             // This also refreshes the star, the sprite and the interactable state from saved
             // progress.
-            l.SetLevelNumber(levelNum);
+            levelButton.SetLevelNumber(levelNum);
         }
         return numberOfStars;
     }

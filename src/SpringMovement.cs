@@ -45,17 +45,17 @@ public class SpringMovement : MonoBehaviour
     {
         speed = Random.Range(minInitialSpeed, maxInitialSpeed);
         rotationSpeed = Random.Range(minRotationSpeed, maxRotationSpeed);
-        float py = Random.Range(0, maxX);
+        float startX = Random.Range(0, maxX);
         // With maxY 800 and position 0.5, this is 800 / 2 * 0.5 + 800 = 1000, so it starts above
         // the top, staggered by index.
-        float py2 = maxY / 2 * myPositionInList + maxY;
-        float rox2 = Random.Range(-60f, 60f);
+        float startY = maxY / 2 * myPositionInList + maxY;
+        float yJitter = Random.Range(-60f, 60f);
         // Both int arguments select the int overload, giving -10..9.
-        float rox22 = Random.Range(-10, 10);
+        float rotationOffset = Random.Range(-10, 10);
 
         // Adds to the current rotation instead of replacing it.
-        myRectTransform.Rotate(Vector3.forward * rox22); 
-        myRectTransform.anchoredPosition = new Vector2(py, py2 + rox2);
+        myRectTransform.Rotate(Vector3.forward * rotationOffset); 
+        myRectTransform.anchoredPosition = new Vector2(startX, startY + yJitter);
     }
 
     public void Enable()

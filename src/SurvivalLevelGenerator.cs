@@ -36,11 +36,11 @@ public class SurvivalLevelGenerator {
 
 		// Picks random slots until the start count of empty ones is filled. A start count above 24
 		// never ends.
-		int num = clocksToStart;
-		while(num > 0) {
+		int clocksLeftToPlace = clocksToStart;
+		while(clocksLeftToPlace > 0) {
 			int insertIndex = UnityEngine.Random.Range(0, levelDescription.Count);
 			if(levelDescription[insertIndex].Equals(0)) {
-				num--;
+				clocksLeftToPlace--;
 				levelDescription[insertIndex] = 1;
 			}
 		}
