@@ -343,9 +343,7 @@ public abstract class BaseLevelController : MonoBehaviour, ILevel {
     }
 
     public GameObject CreateBullet() {
-        GameObject bulletGO = Instantiate(bulletPrefab) as GameObject;
-        BulletController bController = bulletGO.GetComponent < BulletController > ();
-        return (bulletGO);
+        return Instantiate(bulletPrefab);
     }
 
     private void HandleBoundaryCollision(BulletController bulletController) {
@@ -405,7 +403,7 @@ public abstract class BaseLevelController : MonoBehaviour, ILevel {
         int nSpringsPerSideOfScreen = 12;
         springs = new List < SpringMovement > ();
         for (int i = 0; i < nSpringsPerSideOfScreen; i++) {
-            GameObject screwGO = Instantiate(springImagePrefab) as GameObject;
+            GameObject screwGO = Instantiate(springImagePrefab);
             RectTransform rt = screwGO.GetComponent < RectTransform > ();
             rt.SetParent(containsSprings.transform);
             rt.localScale = new Vector3(1, 1, 1);

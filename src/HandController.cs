@@ -117,7 +117,6 @@ public class HandController : MonoBehaviour
 		
 		// The speed is uniform between min and max. For example, min 90, max 180 and Random.value
 		// 0.5 give 135 degrees per second.
-		float customRotateSpeed = Random.value * (maxRotateSpeed - minRotateSpeed) + minRotateSpeed;
-		return customRotateSpeed;
+		return Random.value * (maxRotateSpeed - minRotateSpeed) + minRotateSpeed;
 	}
 }

@@ -109,7 +109,7 @@ public class LevelBuilder
 	
 	private GameObject CreateClock(int location)
 	{
-		GameObject newClock = (GameObject)GameObject.Instantiate(clockPrefab);
+		GameObject newClock = GameObject.Instantiate(clockPrefab);
 		ClockController newClockController = newClock.GetComponent<ClockController>();
 		newClockController.Location = location;
 		levelModel.AddClockToLocation(location);

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -85,8 +84,6 @@ public class QuestLevelController : BaseLevelController {
         questLevelTimeParent.SetActive(true);
         questLevelNumCompleteText.text = "Level " + QuestLevelManager.Instance.CurrentLevelNum + " Complete";
         levelComponentFactory.levelBoundaries.canPlayBulletCollisionSound = true;
-        Dictionary<string, string> parameters = new Dictionary<string, string>();
-        parameters.Add("level", QuestLevelManager.Instance.CurrentLevelNum.ToString());
     }
 
     private float GetTimeForThisLevel(int numberOfClocks) {
@@ -170,9 +167,6 @@ public class QuestLevelController : BaseLevelController {
             TryToDisplayAd(2f);
         }
         QuestLevelManager.Instance.MarkLevelBeaten();
-        Dictionary<string, string> parameters = new Dictionary<string, string>();
-        parameters.Add("time", (Time.time - startTime).ToString());
-        parameters.Add("level", QuestLevelManager.Instance.CurrentLevelNum.ToString());
         metaLabel.gameObject.SetActive(false);
         settingsButton.gameObject.SetActive(true);
         shootButton.SetActive(false);
@@ -222,9 +216,6 @@ public class QuestLevelController : BaseLevelController {
         timerRunning = false;
         base.EndLevel();
         TryToDisplayAd(1f);
-        Dictionary<string, string> parameters = new Dictionary<string, string>();
-        parameters.Add("time", (Time.time - startTime).ToString());
-        parameters.Add("level", QuestLevelManager.Instance.CurrentLevelNum.ToString());
     }
 
     public override void GoToMenu() {

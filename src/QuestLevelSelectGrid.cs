@@ -223,7 +223,7 @@ public class QuestLevelSelectGrid : MonoBehaviour
         pages = new QuestLevelPageContainer[packCount];
         for (int i = 0; i < packCount; i++)
         {
-            GameObject pageGO = (GameObject)Instantiate(questLevelPageContainerPrefab);
+            GameObject pageGO = Instantiate(questLevelPageContainerPrefab);
             QuestLevelPageContainer page = pageGO.GetComponent<QuestLevelPageContainer>();
             SetPreferredWidthToCanvasSize pageSizer = pageGO.GetComponent<SetPreferredWidthToCanvasSize>();
             pageSizer.SetWidthAndHeight(canvasRectTransform);
@@ -243,7 +243,7 @@ public class QuestLevelSelectGrid : MonoBehaviour
         {
             int levelNum = i + 1;
             int levelIndex = i;
-            Button levelClone = (Button)Instantiate(levelSelectButton);
+            Button levelClone = Instantiate(levelSelectButton);
             // Integer division picks the page: levels 0-19 go to page 0 and 20-39 to page 1.
             pages[Mathf.FloorToInt(i/20)].PutObjectIntoYourPage(levelClone.transform as RectTransform);
             QuestLevelSelectButton levelButton = levelClone.GetComponent<QuestLevelSelectButton>();

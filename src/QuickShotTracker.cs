@@ -24,7 +24,6 @@ public class QuickShotTracker
     {
         // A span of 0, as after Reset, or a negative span from Stop without a fresh Start, counts
         // as quick whenever the threshold is not negative.
-        bool ret = (lastStopTime - lastStartTime) <= GameConfig.QUICK_SHOT_THRESHOLD_IN_SEC;
-        return ret;
+        return (lastStopTime - lastStartTime) <= GameConfig.QUICK_SHOT_THRESHOLD_IN_SEC;
     }
 }

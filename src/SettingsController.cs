@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Soomla.Store;
-using System.Collections.Generic;
 
 public class SettingsController : MonoBehaviour {
 	public Text muteButtonText;
@@ -147,9 +146,6 @@ public class SettingsController : MonoBehaviour {
 
 	public void HandleRestorePurchasesButtonClick() {
 		SoomlaStore.RestoreTransactions();
-		
-		Dictionary<string, string> parameters = new Dictionary<string, string>();
-		parameters.Add("restore purchases", "true");
 	}
 
 	public void RefreshDebugIAPSButton() {
@@ -178,9 +174,6 @@ public class SettingsController : MonoBehaviour {
 			SettingsShootButtonRemovedClicked();
 		}
 
-		Dictionary<string, string> parameters = new Dictionary<string, string>();
-		parameters.Add("shoot button removed", GameManager.Instance.ShootButtonRemoved.ToString());
-		
 		RefreshShootButton();
 	}
 

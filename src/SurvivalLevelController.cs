@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
 using Soomla.Store;
 using UnityEngine.UI;
 using Heyzap;
@@ -88,9 +87,6 @@ public class SurvivalLevelController : BaseLevelController {
 			
 			TryToDisplayAd(1f);
 		}
-
-		Dictionary<string, string> parameters = new Dictionary<string, string>();
-		parameters.Add("time", (Time.time - startTime).ToString() );
 	}
 
 	void IncrementScore(ClockController clock) {
@@ -99,7 +95,7 @@ public class SurvivalLevelController : BaseLevelController {
 		// added separately when firing.
 		if(longShotTracker.WasLongShot()) {
 			points += LONG_SHOT_BONUS;
-			GameObject longshotHUD = Instantiate(levelComponentFactory.bonusHUD, clock.gameObject.transform.position, clock.gameObject.transform.rotation) as GameObject;
+			GameObject longshotHUD = Instantiate(levelComponentFactory.bonusHUD, clock.gameObject.transform.position, clock.gameObject.transform.rotation);
 			longshotHUD.GetComponent<BonusHud>().SetBonusText("longshot", LONG_SHOT_BONUS);
 			source.PlayOneShot(levelComponentFactory.longShotSound, 1f);
 		} else {
@@ -130,7 +126,7 @@ public class SurvivalLevelController : BaseLevelController {
 
 		// Example: a long-shot hit followed by a quick fire earns 3 + 2 = 5.
 		if(quickShotTracker.WasQuickShot()) {
-			GameObject quickShotHUD = Instantiate(levelComponentFactory.bonusHUD, clock.gameObject.transform.position, clock.gameObject.transform.rotation) as GameObject;
+			GameObject quickShotHUD = Instantiate(levelComponentFactory.bonusHUD, clock.gameObject.transform.position, clock.gameObject.transform.rotation);
 			quickShotHUD.GetComponent<BonusHud>().SetBonusText("quickshot", QUICK_SHOT_BONUS);
 			scoreManager.Score += QUICK_SHOT_BONUS;
 			SetScoreText(scoreManager.Score);

@@ -74,9 +74,7 @@ public class TutorialStep1 : MonoBehaviour {
 	}
 
 	GameObject CreateBullet() { 
-		GameObject newBullet = Instantiate(bullet) as GameObject;
-		BulletController bulletController = newBullet.GetComponent<BulletController>();
-		return newBullet;
+		return Instantiate(bullet);
 	}
 
 	void HandleOnBoundaryCollision (BulletController bulletController) {

@@ -74,10 +74,7 @@ public class TutorialStep2 : MonoBehaviour
     }
     private GameObject CreateBullet()
     {
-        GameObject newBullet = GameObject.Instantiate(bullet);
-        BulletController bulletController = newBullet.GetComponent<BulletController>();
-
-        return newBullet;
+        return GameObject.Instantiate(bullet);
     }
 
     private void HandleBoundaryCollision(BulletController bulletController)
