@@ -12,7 +12,7 @@ public static class GameConfig {
 	public static float ACTIVE_CLOCK_ALPHA = 0.65f;
 	public static float INACTIVE_CLOCK_ALPHA = 0.9f;
 	public static float DISTANCE_BETWEEN_CLOCKS = 24f;
-	public static Color ACTIVE_DARK_COLOR = new Color(0f,0f,0f,0.65f); // Black is 000000
+	public static Color ACTIVE_DARK_COLOR = new Color(0f,0f,0f,ACTIVE_CLOCK_ALPHA); // Black is 000000
 	
 	public static int CLOCK_WIDTH = 120;
 	public static int CLOCK_HEIGHT = 120;

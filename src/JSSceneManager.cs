@@ -39,17 +39,17 @@ public class JSSceneManager : MonoBehaviour
                         EasyAlert.ShowNativeAlert (0, AlertStyle.Default, "Default Alert", "This is a default alert with 1 button", "Dismiss", null);
                 }
                 
-                // Buttons stack at multiples of h + 10; the fourth row starts at y = 3 * 110 =
+                // Buttons stack at multiples of h + p; the fourth row starts at y = 3 * 110 =
                 // 330.
-                if (GUI.Button (new Rect (0, h + 10, Screen.width, h), "Show Secure Input Alert")) {
+                if (GUI.Button (new Rect (0, h + p, Screen.width, h), "Show Secure Input Alert")) {
                         EasyAlert.ShowNativeAlert (1, AlertStyle.SecureInput, "Secure Alert", "Secure input alert with 2 buttons", "Dismiss", new string[]{"Button 1"});
                 }
                 
-                if (GUI.Button (new Rect (0, 2 * (h + 10), Screen.width, h), "Show Plain Input Alert")) {
+                if (GUI.Button (new Rect (0, 2 * (h + p), Screen.width, h), "Show Plain Input Alert")) {
                         EasyAlert.ShowNativeAlert (2, AlertStyle.PlainInput, "Plain Input Alert", "Alert with 3 buttons", "Dismiss", new string[]{"Button 1", "Button 2"});      
                 }
                 
-                if (GUI.Button (new Rect (0, 3 * (h + 10), Screen.width, h), "Show Login Password Alert")) {
+                if (GUI.Button (new Rect (0, 3 * (h + p), Screen.width, h), "Show Login Password Alert")) {
                         EasyAlert.ShowNativeAlert (3, AlertStyle.LoginPassword, "Login Alert", "Login Alert with 2 buttons", "OK", new string[]{"Cancel"});
                 }
         }

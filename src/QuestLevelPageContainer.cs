@@ -159,11 +159,11 @@ public class QuestLevelPageContainer : MonoBehaviour
 		this.HasSeenUnlocked = QuestLevelPageContainer.HasSeenUnlockingAnimation(indexOfPage);
 
 		if (isPrebuit) {
-			numberOfButtonsAddedToMyArray = 20;
+			numberOfButtonsAddedToMyArray = QuestLevelManager.LevelsPerPack;
 		} else 
 		{
 			numberOfButtonsAddedToMyArray = 0;
-			buttonsOnMyPage =  new QuestLevelSelectButton[20];
+			buttonsOnMyPage =  new QuestLevelSelectButton[QuestLevelManager.LevelsPerPack];
 		}
 	}
 

@@ -245,7 +245,7 @@ public class QuestLevelSelectGrid : MonoBehaviour
             int levelIndex = i;
             Button levelClone = Instantiate(levelSelectButton);
             // Integer division picks the page: levels 0-19 go to page 0 and 20-39 to page 1.
-            pages[Mathf.FloorToInt(i/20)].PutObjectIntoYourPage(levelClone.transform as RectTransform);
+            pages[Mathf.FloorToInt(i/QuestLevelManager.LevelsPerPack)].PutObjectIntoYourPage(levelClone.transform as RectTransform);
             QuestLevelSelectButton levelButton = levelClone.GetComponent<QuestLevelSelectButton>();
             if (QuestLevelManager.Instance.HasStarForLevel(levelIndex))
             {

@@ -11,8 +11,8 @@ namespace Tests
 	{
 		static void LevelsBeaten(int count)
 		{
-			for (int pack = 0; pack * 20 < count; pack++)
-				PlayerPrefs.SetInt("QuestHighestLevelInPack" + pack, System.Math.Min(count - pack * 20, 20) - 1);
+			for (int pack = 0; pack * QuestLevelManager.LevelsPerPack < count; pack++)
+				PlayerPrefs.SetInt("QuestHighestLevelInPack" + pack, System.Math.Min(count - pack * QuestLevelManager.LevelsPerPack, QuestLevelManager.LevelsPerPack) - 1);
 		}
 
 		[Fact]
