@@ -1,4 +1,4 @@
-// The start: `dotnet run --project host [-- SCENE]` loads SCENE (default GameMenu) and plays the lines
+// `dotnet run --project host [-- SCENE]` loads SCENE (default GameMenu) and plays the lines
 // typed on standard input, one frame after each, until the input ends, `quit` or the game quits.
 using System;
 

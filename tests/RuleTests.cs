@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>The rules the jobs rest on, through the game's own classes.</summary>
+	/// <summary>The rules the game rests on, through its own classes.</summary>
 	public class RuleTests
 	{
 		[Fact]

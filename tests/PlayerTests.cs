@@ -6,8 +6,8 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>One test a job, played through the host's scenes as a player would.</summary>
-	public class JobTests
+	/// <summary>What the player does, one test each, played through the host's scenes as a player would.</summary>
+	public class PlayerTests
 	{
 		static void LevelsBeaten(int count)
 		{
